@@ -68,7 +68,7 @@ public class PlayerController : MonoBehaviour
             {
                 Boost();
                 // With walkSpeed 6 and runMult 3, the sprint target is 18 units per second.
-                speed = walkSpeed * runMult;
+                if (running) speed = walkSpeed * runMult;
             }
 
             // A sprint lasts 2 seconds from lastRun, then speed drops back to walkSpeed.
