@@ -46,7 +46,6 @@ public class PlayerController : MonoBehaviour
         // A dead player takes no input and gets no further movement.
         if (isDead == false)
         {
-            var Vertical = Input.GetAxisRaw("Vertical");
             // Movement direction is always local +x; A and D turn the body to steer.
             var Horizontal = new Vector3(x: 1, y: 0, z: 0);
 

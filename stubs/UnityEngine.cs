@@ -60,7 +60,6 @@ public static class Debug
 public static class Input
 {
     public static HashSet<string> held = [], last = [];
-    public static float GetAxisRaw(string axis) => held.Contains(axis) ? 1 : 0;
     public static bool GetButtonDown(string button) => held.Contains(button) && !last.Contains(button);
     public static bool GetKeyDown(KeyCode key) => GetButtonDown(key.ToString());
     public static bool GetKey(KeyCode key) => held.Contains(key.ToString());
